@@ -45,8 +45,8 @@ public class EventManager : MonoBehaviour
                 while (!PlacingFinished)
                 {
                     Continent continent = Continents[Random.Range(0, Continents.Length)];
-                    // Uses less-or-equal, so a continent may take one event more than MaxEvents.
-                    if (continent.ActiveEvents <= continent.MaxEvents)
+                    // A continent takes at most MaxEvents events.
+                    if (continent.ActiveEvents < continent.MaxEvents)
                     {
                         PlacingFinished = true;
                         foreach (GameObject node in continent.SpawnNodes)

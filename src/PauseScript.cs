@@ -69,7 +69,8 @@ public class PauseScript : MonoBehaviour
 
     public void ReturnToMenu()
     {
-        // Loads build index 0, the menu, without resetting timeScale.
+        // Loads build index 0, the menu, with time running again.
+        Time.timeScale = 1f;
         SceneManager.LoadScene(0);
     }
 }
