@@ -210,7 +210,7 @@ public static class Game
     // The objects of that name, or ending in that path, that hold a T.
     static IEnumerable<T> Find<T>(string path) where T : Component
     {
-        return Engine.Scene.Where(obj => ("/" + Path(obj)).EndsWith("/" + path) || obj.name == path).Select(obj => obj.GetComponent<T>()).Where(found => found != null);
+        return Engine.Scene.Where(obj => ("/" + Path(obj)).EndsWith("/" + path)).Select(obj => obj.GetComponent<T>()).Where(found => found != null);
     }
 
     // Of several controls of one name, the one that takes input.
