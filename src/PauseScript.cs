@@ -14,8 +14,8 @@ public class PauseScript : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.P))
         {
-            // The panel's alpha serves as the paused state.
-            if (MainPause.alpha == 0)
+            // The panels' alpha serves as the paused state.
+            if (MainPause.alpha == 0 && PauseSettings.alpha == 0)
             {
                 MainPause.alpha = 1;
                 MainPause.interactable = true;
@@ -64,6 +64,9 @@ public class PauseScript : MonoBehaviour
         MainPause.alpha = 0;
         MainPause.interactable = false;
         MainPause.blocksRaycasts = false;
+        PauseSettings.alpha = 0;
+        PauseSettings.interactable = false;
+        PauseSettings.blocksRaycasts = false;
         Time.timeScale = 1f;
     }
 

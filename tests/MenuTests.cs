@@ -79,6 +79,10 @@ public class MenuTests
         Game.Command("key P");
         Assert.DoesNotContain("[MainPause]", Game.Command("press Resume"));
         Assert.Equal(1, Time.timeScale);
+        Game.Command("key P");
+        Game.Command("press Settings");
+        Assert.DoesNotContain("Pause]", Game.Command("key P"));
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
