@@ -21,7 +21,7 @@ public class Event : MonoBehaviour
 
     public AudioClip EventClip;
     private AudioSource ClickClip;
-    private AudioSource DisasterClip;
+    private AudioSource RepairClip;
 
     Continent Owner;
     bool open = true;
@@ -44,7 +44,7 @@ public class Event : MonoBehaviour
         Owner = GetComponentInParent<Continent>();
 
         ClickClip = GetComponent<AudioSource>();
-        DisasterClip = GameObject.Find("RepairSource").GetComponent<AudioSource>();
+        RepairClip = GameObject.Find("RepairSource").GetComponent<AudioSource>();
 
         // Turns the event toward a fixed point above the origin.
         this.gameObject.transform.LookAt(new Vector3(0, 1, 0));
@@ -155,7 +155,7 @@ public class Event : MonoBehaviour
         if (GetComponentInParent<Continent>().Resources - RepairCost >= 0)
         {
             Debug.Log("REpairing");
-            DisasterClip.Play();
+            RepairClip.Play();
             transform.parent.GetComponentInParent<Continent>().RepairEvent(RepairCost);
             Debug.Log("REpaired");
             // Freeing the node also lowers the continent's ActiveEvents count.
